@@ -1,0 +1,8 @@
+using connector;
+
+namespace alneTra {
+  public class Importer {
+    public Importer() {
+    }
+  }
+}

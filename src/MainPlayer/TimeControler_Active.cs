@@ -1,0 +1,9 @@
+namespace alneTra {
+  public class TimeControler_Active : ITimeControler {
+    public TimeControler_Active(){
+    }
+    public bool TimeOk() {
+      return true;
+    }
+  }
+}

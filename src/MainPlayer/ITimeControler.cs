@@ -1,0 +1,5 @@
+namespace alneTra {
+  public interface ITimeControler {
+    bool TimeOk();
+  }
+}

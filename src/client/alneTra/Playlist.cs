@@ -172,7 +172,12 @@ namespace alneTra
         }
         public bool IsLoaded(string utwor)
         {
-            return true;
+            foreach (KeyValuePair<String, PlaylistGroup> para in grupy)
+            {
+                if (Array.IndexOf(para.Value.GetUtworNameList(), utwor) >= 0)
+                    return true;
+            }
+            return false;
         }
 
 

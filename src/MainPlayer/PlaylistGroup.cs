@@ -18,7 +18,7 @@ namespace alneTra {
     }
 
     public void LoadGroup(){
-      foreach(KeyValuePair<string, Utwor> k in zaladowaneUtwory){
+      foreach(KeyValuePair<string, Utwor> k in new List<KeyValuePair<string, Utwor>>(zaladowaneUtwory)){
         k.Value.Load();
         System.Threading.Thread.Sleep(200);
       }

@@ -33,6 +33,7 @@ namespace alneTra {
     }
 
     public void Activate(string s){
+      MainClass.singelton.gadacz.Gadaj(s);
     }
   }
 }

@@ -54,6 +54,8 @@ namespace alneTra {
     }
 
     public bool TestLoggedIn(string sessid){
+      Clean();
+      if(sessions.ContainsKey(sessid)) sessions[sessid].Use();
       return (sessions.ContainsKey(sessid));
     }
     public int AdminLevel(string sessid){

@@ -1,4 +1,3 @@
-using System;
 using IrrKlang;
 
 namespace alneTra {

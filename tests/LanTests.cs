@@ -43,6 +43,9 @@ namespace tests {
       Assert.True(conn.IsNameUsed(session, "nowy.mp3"));
       Assert.False(conn.TransferFile(session, new byte[] { 4 }, "nowy.mp3"));
       Assert.Equal(bytes, File.ReadAllBytes("music_files/nowy.mp3"));
+      Assert.False(conn.TransferFile(session, bytes, "../poza.mp3"));
+      Assert.Equal(-1, conn.StartTransferingFile(session, "../poza.mp3", 3));
+      Assert.False(File.Exists("poza.mp3"));
     }
 
     [Fact]

@@ -57,7 +57,7 @@ namespace alneTra {
         if(!MainClass.singelton.logowanie.TestLoggedIn(session)) return false;
         LogConsole.WriteLine("Odbieranie pliku \""+name+"\"; Length(b)="+bytes.Length);
         FileInfo fi = new FileInfo("music_files/"+name);
-        if(!fi.Exists){
+        if(!fi.Exists && Path.GetFileName(name) == name){
           if(MainClass.singelton.playlist.IsLoaded(name)){
             return false;
           }else{

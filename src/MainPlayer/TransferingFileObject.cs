@@ -15,7 +15,7 @@ namespace alneTra {
       this.size = size;
       file = new FileInfo("music_files/" + name);
       Console.WriteLine("Odbieranie: "+name+" o rozmiarze: " + size + " od"+session);
-      if(!file.Exists){
+      if(!file.Exists && Path.GetFileName(name) == name){
         stream = file.OpenWrite();
       }else{
         throw new Exception("File in use");

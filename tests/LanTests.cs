@@ -83,7 +83,7 @@ namespace tests {
 
     [Fact]
     public void PlaylistGroups(){
-      Assert.Equal(new[] { "all", "druga" }, Sorted(conn.GetPlaylistGroups()));
+      Assert.Equal(new[] { "all", "druga", "pusta" }, Sorted(conn.GetPlaylistGroups()));
       Assert.True(conn.AddUtworToPlaylistGroup(session, "all", "druga.mp3"));
       Assert.Contains("druga.mp3", File.ReadAllText("xml_files/playlists/all.xml"));
       Assert.True(conn.DeleteUtworFromPlaylistGroup(session, "all", "druga.mp3"));
@@ -96,6 +96,8 @@ namespace tests {
       conn.SetPlaylistGroup("druga");
       Assert.Equal("druga", conn.GetPlaylistGroup());
       Assert.True(Radio.Czekaj(() => conn.GetNowPlayingFileName(session) == "druga.mp3"));
+      conn.SetPlaylistGroup("pusta");
+      Assert.Equal("pusta", conn.GetPlaylistGroup());
       conn.SetPlaylistGroup("all");
     }
 

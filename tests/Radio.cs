@@ -8,7 +8,7 @@ using Xunit;
 namespace tests {
   /// <summary>
   /// Starts the program once (as Main does, without the window loop) in a fresh copy of its working folder,
-  /// mode "active", with a second group "druga", and connects to it as a client does.
+  /// mode "active", with a second group "druga" and an empty one "pusta", and connects to it as a client does.
   /// </summary>
   public class Radio {
     public IConnection conn;
@@ -31,6 +31,7 @@ namespace tests {
       File.WriteAllText("xml_files/time/nigdy.xml", DateTime.Now.Hour < 12
         ? "<root><item start=\"13:00\" stop=\"14:00\" /></root>" : "<root><item start=\"1:00\" stop=\"2:00\" /></root>");
       File.WriteAllText("xml_files/playlists/druga.xml", "<root><item file=\"druga.mp3\" /></root>");
+      File.WriteAllText("xml_files/playlists/pusta.xml", "<root />");
       File.Copy("music_files/cisza.mp3", "music_files/druga.mp3");
 
       new MainClass();

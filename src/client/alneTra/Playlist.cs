@@ -225,6 +225,8 @@ namespace alneTra
                     {
                         PrepareNextUtwor();
                     }
+                    if (preparedNextUtwor == null)
+                        return;
                     Console.WriteLine("Odtwarzanie: " + preparedNextUtwor.getTitle());
                     Utwor p = preparedNextUtwor;
                     preparedNextUtwor = null;
@@ -263,7 +265,7 @@ namespace alneTra
                 for (int i = 0; i < 20; ++i)
                 {
                     preparedNextUtwor = grupa.GetRandomUtwor();
-                    if (!LastUsed(preparedNextUtwor.getTitle()))
+                    if (preparedNextUtwor == null || !LastUsed(preparedNextUtwor.getTitle()))
                     {
                         break;
                     }
@@ -272,7 +274,8 @@ namespace alneTra
                 
                
             }
-             Console.WriteLine("Przygotowano: " + preparedNextUtwor.getTitle());
+             if (preparedNextUtwor != null)
+                 Console.WriteLine("Przygotowano: " + preparedNextUtwor.getTitle());
         }
 
 

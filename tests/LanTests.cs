@@ -60,6 +60,12 @@ namespace tests {
       conn.KeepTransferingFile(session, "urwany.mp3", new byte[] { 1, 2 }, 2);
       conn.EndTransferingFile(session, "urwany.mp3");
       Assert.False(File.Exists("music_files/urwany.mp3"));
+
+      Assert.Equal(0, conn.StartTransferingFile(session, "urwany.mp3", 2));
+      Assert.Equal(-1, conn.StartTransferingFile(session, "urwany.mp3", 2));
+      conn.KeepTransferingFile(session, "urwany.mp3", new byte[] { 1, 2 }, 2);
+      conn.EndTransferingFile(session, "urwany.mp3");
+      Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes("music_files/urwany.mp3"));
     }
 
     [Fact]

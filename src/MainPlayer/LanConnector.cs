@@ -132,7 +132,7 @@ namespace alneTra {
       }
       public int StartTransferingFile(string session, string name, long size){
         try{
-          TransferingFileObject.Create(session, name, size);
+          if(TransferingFileObject.Create(session, name, size) == null) return -1;
         }catch(Exception){
           return -1;
         }

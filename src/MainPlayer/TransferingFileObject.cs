@@ -42,6 +42,7 @@ namespace alneTra {
     }
     public long EndTransfering(){
       stream.Close();
+      transfers.Remove(this);
       if(transfered == size){
         Console.WriteLine("Wyslano");
         return transfered;

@@ -7,13 +7,15 @@ using Xunit;
 
 namespace tests {
   /// <summary>
-  /// Starts the program once (as Main does, without the window loop) in a fresh copy of its working folder,
+  /// Starts the program once (as Main does, without the window loop) in a fresh copy of its working folder
+  /// (xml files beginning with a declaration),
   /// mode "active", with a second group "druga" and an empty one "pusta", and connects to it as a client does.
   /// </summary>
   public class Radio {
     public IConnection conn;
     public IConfig config;
     public string session;
+    private const string Deklaracja = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
 
     public Radio(){
       string from = AppDomain.CurrentDomain.BaseDirectory;
@@ -26,11 +28,12 @@ namespace tests {
       }
       Directory.CreateDirectory(Path.Combine(dir, "logs"));
       Directory.SetCurrentDirectory(dir);
-      File.WriteAllText("xml_files/config.xml", "<root><aktywnyTrybString>active</aktywnyTrybString><playlistGroupName>all</playlistGroupName></root>");
-      File.WriteAllText("xml_files/time/teraz.xml", "<root><item start=\"0:00\" stop=\"23:59:59.9999999\" /></root>");
+      File.WriteAllText("xml_files/admins.xml", Deklaracja + File.ReadAllText("xml_files/admins.xml"));
+      File.WriteAllText("xml_files/config.xml", Deklaracja + "<root><aktywnyTrybString>active</aktywnyTrybString><playlistGroupName>all</playlistGroupName></root>");
+      File.WriteAllText("xml_files/time/teraz.xml", Deklaracja + "<root><item start=\"0:00\" stop=\"23:59:59.9999999\" /></root>");
       File.WriteAllText("xml_files/time/nigdy.xml", DateTime.Now.Hour < 12
         ? "<root><item start=\"13:00\" stop=\"14:00\" /></root>" : "<root><item start=\"1:00\" stop=\"2:00\" /></root>");
-      File.WriteAllText("xml_files/playlists/druga.xml", "<root><item file=\"druga.mp3\" /></root>");
+      File.WriteAllText("xml_files/playlists/druga.xml", Deklaracja + "<root><item file=\"druga.mp3\" /></root>");
       File.WriteAllText("xml_files/playlists/pusta.xml", "<root />");
       File.Copy("music_files/cisza.mp3", "music_files/druga.mp3");
 

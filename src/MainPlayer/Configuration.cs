@@ -20,7 +20,7 @@ namespace alneTra {
       XmlDocument doc = new XmlDocument();
       doc.XmlResolver = null;
       doc.Load("xml_files/config.xml");
-      XmlNode m = doc.FirstChild;
+      XmlNode m = doc.DocumentElement;
       foreach(XmlNode n in m.ChildNodes){
         if(n.Name == "playlistGroupName"){
           playlistGroupName = n.InnerText;

@@ -14,7 +14,7 @@ namespace alneTra {
       XmlDocument doc = new XmlDocument();
       doc.XmlResolver = null;
       doc.Load(fi.FullName);
-      XmlNode mainNode  = doc.FirstChild;
+      XmlNode mainNode  = doc.DocumentElement;
       foreach(XmlNode n in mainNode){
         XmlNode login = n.Attributes.GetNamedItem("login");
         if(login != null){

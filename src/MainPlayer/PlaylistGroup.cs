@@ -60,7 +60,7 @@ namespace alneTra {
       XmlDocument doc = new XmlDocument();
       doc.XmlResolver = null;
       doc.Load("xml_files/playlists/" + name + ".xml");
-      XmlNode mainNode = doc.FirstChild;
+      XmlNode mainNode = doc.DocumentElement;
       foreach(XmlNode n in mainNode){
         XmlNode c = n.Attributes.GetNamedItem("file");
         if(c != null){

@@ -14,7 +14,7 @@ namespace alneTra {
       XmlDocument doc = new XmlDocument();
       doc.XmlResolver = null;
       doc.Load(xmlFile);
-      XmlNode mainNode = doc.FirstChild;
+      XmlNode mainNode = doc.DocumentElement;
       foreach(XmlNode n in mainNode){
         starts.Add(TimeSpan.Parse(n.Attributes.GetNamedItem("start").Value));
         stops.Add(TimeSpan.Parse(n.Attributes.GetNamedItem("stop").Value));

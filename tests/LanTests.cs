@@ -134,6 +134,8 @@ namespace tests {
       Assert.Equal("druga", config.GetPlaylistGroupName());
       Assert.Contains("druga", File.ReadAllText("xml_files/config.xml"));
       config.SetPlaylistGroupName("all");
+      config.SetPlaylistGroupName("../playlists/druga");
+      Assert.Equal("all", config.GetPlaylistGroupName());
       config.SetTrybString("active");
       config.Save();
       Assert.Equal("active", config.GetTrybString());

@@ -78,7 +78,7 @@ namespace alneTra {
 
     public void SetPlaylistGroupName(string s){
       FileInfo fi = new FileInfo("xml_files/playlists/" + s + ".xml");
-      if(fi.Exists){
+      if(fi.Exists && Path.GetFileName(s) == s){
         playlistGroupName = s;
       }
       Save();

@@ -70,6 +70,7 @@ namespace tests {
 
     [Fact]
     public void DedicatedSongPlaysNextAndItsTextIsSpoken(){
+      Assert.False(conn.SendDedication(session, "brak.mp3", "3b", "2a", "Brak"));
       Assert.True(conn.SendDedication(session, "druga.mp3", "3b", "2a", "Dla klasy 3b"));
       Assert.True(Radio.Czekaj(() => conn.GetNowPlayingFileName(session) == "druga.mp3"));
       Assert.True(Radio.Czekaj(() => Radio.Log().Contains("Gadam; tekst: Dla klasy 3b")));

@@ -80,8 +80,7 @@ namespace alneTra {
 
       public bool SendDedication(string session, string utwor, string dla, string od, string txt){
         if(!MainClass.singelton.logowanie.TestLoggedIn(session)) return false;
-        MainClass.singelton.dedykator.Dodaj(utwor, dla, od, txt);
-        return true;
+        return MainClass.singelton.dedykator.Dodaj(utwor, dla, od, txt);
       }
 
       public string[] GetLoadedUtwors(string session){

@@ -104,8 +104,9 @@ namespace tests {
       Assert.Equal("druga", conn.GetPlaylistGroup());
       Assert.True(Radio.Czekaj(() => conn.GetNowPlayingFileName(session) == "druga.mp3"));
       conn.SetPlaylistGroup("pusta");
-      Assert.Equal("pusta", conn.GetPlaylistGroup());
+      Assert.True(Radio.Czekaj(() => conn.GetNowPlayingFileName(session) == ""));
       conn.SetPlaylistGroup("all");
+      Assert.True(Radio.Czekaj(() => conn.GetNowPlayingFileName(session) == "cisza.mp3"));
     }
 
     [Fact]

@@ -25,8 +25,9 @@ namespace alneTra {
     }
     private void ActivateTimeStartEvent(){
       if(onReady == null) return;
-      onReady();
+      TimeStartEvent tse = onReady;
       onReady = null;
+      tse();
     }
 
     public void SetTimeStopEvent(TimeStartEvent tse){

@@ -226,7 +226,11 @@ namespace alneTra
                         PrepareNextUtwor();
                     }
                     if (preparedNextUtwor == null)
+                    {
+                        MainClass.singelton.timeControler.SetTimeStartEvent(
+                            new TimeControler.TimeStartEvent(this.StartPlaying));
                         return;
+                    }
                     Console.WriteLine("Odtwarzanie: " + preparedNextUtwor.getTitle());
                     Utwor p = preparedNextUtwor;
                     preparedNextUtwor = null;

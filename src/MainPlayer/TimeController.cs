@@ -81,10 +81,10 @@ namespace alneTra {
     private bool TryLoadTimeControler(out ITimeControler itc){
       if(activeTimeControler == "active"){
         itc = new TimeControler_Active();
-        Add("active", (ITimeControler)itc);
+        Add("active", itc);
       }else if(activeTimeControler == "pause"){
         itc = new TimeControler_Pause();
-        Add("pause", (ITimeControler)itc);
+        Add("pause", itc);
       }else{
         bool test = false;
         for(int i=0; i<availble.Length; i++) {
@@ -95,7 +95,7 @@ namespace alneTra {
         }
         if(test){
           itc = new TimeControler_Automatic("xml_files/time/" + activeTimeControler + ".xml");
-          Add(activeTimeControler, (ITimeControler)itc);
+          Add(activeTimeControler, itc);
           return true;
         }
         LogConsole.WriteLine("Nie można rozpoznać czasu: "+activeTimeControler);

@@ -118,7 +118,7 @@ namespace alneTra {
         }
         char[] array = new char[20];
         for(int i=0; i<20; i++){
-          array[i] = (char)(65 + bytes[i] % 26);
+          array[i] = (char)('A' + bytes[i] % 26);
         }
         sessionId = new string(array);
         LogConsole.WriteLine("Zalogowano \"" + admin.GetLogin() + "\"");

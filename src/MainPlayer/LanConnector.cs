@@ -9,8 +9,8 @@ namespace alneTra {
   public class LanConnector {
     public LanConnector() {
       int port = 3030;
-      c = new HttpChannel(port);
-      ChannelServices.RegisterChannel(c);
+      channel = new HttpChannel(port);
+      ChannelServices.RegisterChannel(channel);
       LogConsole.WriteLine("Nasłuchiwanie portu "+port);
       Type type_conn = typeof(Connection);
       RemotingConfiguration.RegisterWellKnownServiceType(type_conn, "conn", WellKnownObjectMode.Singleton);
@@ -25,12 +25,12 @@ namespace alneTra {
     }
 
     public void Disconnect(){
-      ChannelServices.UnregisterChannel(c);
+      ChannelServices.UnregisterChannel(channel);
     }
 
     private Connection conn;
     private Configuration config;
-    private HttpChannel c;
+    private HttpChannel channel;
     
     public class Connection : MarshalByRefObject, IConnection {
       public static Connection singleton;
@@ -38,14 +38,14 @@ namespace alneTra {
         singleton = this;
       }
 
-      private string a = "a";
+      private string message = "a";
 
       public void Send(string s){
         Console.WriteLine(s);
-        a = s;
+        message = s;
       }
       public string Get(){
-        return a;
+        return message;
       }
 
       public bool IsNameUsed(string session, string name){

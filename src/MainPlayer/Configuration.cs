@@ -20,8 +20,8 @@ namespace alneTra {
       XmlDocument doc = new XmlDocument();
       doc.XmlResolver = null;
       doc.Load("xml_files/config.xml");
-      XmlNode m = doc.DocumentElement;
-      foreach(XmlNode n in m.ChildNodes){
+      XmlNode mainNode = doc.DocumentElement;
+      foreach(XmlNode n in mainNode.ChildNodes){
         if(n.Name == "playlistGroupName"){
           playlistGroupName = n.InnerText;
         }else if(n.Name == "aktywnyTrybString"){

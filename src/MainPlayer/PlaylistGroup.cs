@@ -62,9 +62,9 @@ namespace alneTra {
       doc.Load("xml_files/playlists/" + name + ".xml");
       XmlNode mainNode = doc.DocumentElement;
       foreach(XmlNode n in mainNode){
-        XmlNode c = n.Attributes.GetNamedItem("file");
-        if(c != null){
-          AddUtwor(c.Value);
+        XmlNode file = n.Attributes.GetNamedItem("file");
+        if(file != null){
+          AddUtwor(file.Value);
         }
       }
     }

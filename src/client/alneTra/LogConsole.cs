@@ -11,17 +11,17 @@ namespace alneTra
             
         }
 
-        public static void WriteLine(string s, bool b)
+        public static void WriteLine(string s, bool toConsole)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss"));
             sb.Append('\t');
             sb.Append(s);
-            if (b)
+            if (toConsole)
                 Console.WriteLine(s);
-            StreamWriter sr = new StreamWriter("logs/log.txt", true);
-            sr.WriteLine(sb.ToString());
-            sr.Close();
+            StreamWriter sw = new StreamWriter("logs/log.txt", true);
+            sw.WriteLine(sb.ToString());
+            sw.Close();
         }
 
         public static void Beep()

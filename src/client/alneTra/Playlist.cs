@@ -127,8 +127,7 @@ namespace alneTra
         public UtworFileInfo[] GetUtworFileInfoList()
         {
             SetGroupAvailble();
-            PlaylistGroup group = grupa;
-            return group.GetUtworFileInfoList();
+            return grupa.GetUtworFileInfoList();
         }
         
         public UtworFileInfo[] GetUtworFileInfoList(string group)

@@ -11,7 +11,7 @@ namespace alneTra {
 
     private string name = "";
 
-    private System.Random rand = new Random(DateTime.Now.Millisecond);
+    private Random rand = new Random(DateTime.Now.Millisecond);
 
     public PlaylistGroup(string name){
       this.name = name;
